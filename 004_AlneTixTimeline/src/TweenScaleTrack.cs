@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.Timeline;
+
+namespace AlneTix.Timeline
+{
+    /// <summary>
+    /// Binds to a plain Transform.
+    /// </summary>
+    [TrackColor(0f, 0f, 1f)]
+    [TrackClipType(typeof(TweenScaleAsset))]
+    [TrackBindingType(typeof(Transform))]
+    public class TweenScaleTrack : TweenTrack<TweenScaleAsset, TweenScaleBehaviour, TweenScaleMixerBehaviour>
+    {
+    }
+}
