@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts a fresh engine run. Root objects are built inactive, as a scene being loaded,
+/// and woken with SetActive(true) once their fields are set; frames are stepped 0.02 s at a time.
+/// </summary>
+public abstract class SceneTest
+{
+    protected static readonly List<string> Errors = new();
+
+    static SceneTest() => Application.logMessageReceived += (message, _, type) =>
+    {
+        if (type != LogType.Log) Errors.Add(message);
+    };
+
+    protected SceneTest()
+    {
+        Engine.Start();
+        Errors.Clear();
+    }
+
+    protected static GameObject Obj(string name = "o", Transform parent = null)
+    {
+        var gameObject = new GameObject(name);
+        if (parent == null) gameObject.SetActive(false);
+        else gameObject.transform.SetParent(parent, false);
+        return gameObject;
+    }
+
+    /// <summary>Adds a component and sets its serialized fields: name, value, name, value...</summary>
+    protected static T Add<T>(GameObject gameObject, params object[] fields) where T : Component
+    {
+        var component = gameObject.AddComponent<T>();
+        for (var i = 0; i < fields.Length; i += 2) Engine.Set(component, (string)fields[i], fields[i + 1]);
+        return component;
+    }
+
+    protected static T Asset<T>(string name = "asset", params object[] fields) where T : ScriptableObject
+    {
+        var asset = ScriptableObject.CreateInstance<T>();
+        asset.name = name;
+        for (var i = 0; i < fields.Length; i += 2) Engine.Set(asset, (string)fields[i], fields[i + 1]);
+        return asset;
+    }
+
+    protected static void Frames(float seconds) => Engine.Step(0.02f, (int)Math.Round(seconds / 0.02f));
+}
