@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -46,6 +47,22 @@ public abstract class SceneTest
         asset.name = name;
         for (var i = 0; i < fields.Length; i += 2) Engine.Set(asset, (string)fields[i], fields[i + 1]);
         return asset;
+    }
+
+    /// <summary>Reads a field or property by name, private ones too, as the inspector shows it.</summary>
+    protected static T Get<T>(object target, string member)
+    {
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        var type = target.GetType();
+        return (T)(type.GetField(member, flags)?.GetValue(target) ?? type.GetProperty(member, flags).GetValue(target));
+    }
+
+    /// <summary>A curve through time, value pairs, with flat tangents.</summary>
+    protected static AnimationCurve Curve(params float[] pairs)
+    {
+        var keys = new Keyframe[pairs.Length / 2];
+        for (var i = 0; i < keys.Length; i++) keys[i] = new Keyframe(pairs[2 * i], pairs[2 * i + 1]);
+        return new AnimationCurve(keys);
     }
 
     protected static void Frames(float seconds) => Engine.Step(0.02f, (int)Math.Round(seconds / 0.02f));

@@ -71,8 +71,8 @@ namespace GARTADOR.Interactive
                     return;
                 }
 
-                // Waits _fadeInTime, not _fadeOutTime, before moving anything; 0.5 s gives 500 ms.
-                await UniTask.Delay((int)(_fadeInTime * 1000f));
+                // Waits for the fade-out to end before moving anything; 0.5 s gives 500 ms.
+                await UniTask.Delay((int)(_fadeOutTime * 1000f));
 
                 // Passing true includes doors in inactive rooms, which is needed because the
                 // target room is usually hidden.
