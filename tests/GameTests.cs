@@ -16,6 +16,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using ZalreRia.Scripts.UiElements;
 using Xunit;
+using static UnityEngine.Engine;
 
 public class GameTests : SceneTest
 {

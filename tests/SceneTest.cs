@@ -33,22 +33,6 @@ public abstract class SceneTest
         return gameObject;
     }
 
-    /// <summary>Adds a component and sets its serialized fields: name, value, name, value...</summary>
-    protected static T Add<T>(GameObject gameObject, params object[] fields) where T : Component
-    {
-        var component = gameObject.AddComponent<T>();
-        for (var i = 0; i < fields.Length; i += 2) Engine.Set(component, (string)fields[i], fields[i + 1]);
-        return component;
-    }
-
-    protected static T Asset<T>(string name = "asset", params object[] fields) where T : ScriptableObject
-    {
-        var asset = ScriptableObject.CreateInstance<T>();
-        asset.name = name;
-        for (var i = 0; i < fields.Length; i += 2) Engine.Set(asset, (string)fields[i], fields[i + 1]);
-        return asset;
-    }
-
     /// <summary>Reads a field or property by name, private ones too, as the inspector shows it.</summary>
     protected static T Get<T>(object target, string member)
     {

@@ -16,6 +16,7 @@ using UnityEngine.InputSystem;
 using UnityEngine.Rendering.Universal;
 using UnityEngine.UI;
 using Xunit;
+using static UnityEngine.Engine;
 using ZalreRia.Scripts.UiElements;
 
 public class TaskAndUiTests : SceneTest

@@ -125,6 +125,32 @@ namespace UnityEngine
             info.SetValue(target, Convert(value, info.FieldType));
         }
 
+        /// <summary>
+        /// Adds a component as a scene load does: its serialized fields, from name and value pairs,
+        /// are set before it wakes.
+        /// </summary>
+        public static T Add<T>(GameObject gameObject, params object[] fields) where T : Component => (T)gameObject.AddComponent(typeof(T), fields);
+
+        /// <summary>
+        /// A new asset with its name and serialized fields from name, value pairs.
+        /// </summary>
+        public static T Asset<T>(string name = "", params object[] fields) where T : ScriptableObject
+        {
+            var asset = ScriptableObject.CreateInstance<T>();
+            asset.name = name;
+            return Fill(asset, fields);
+        }
+
+        internal static T Fill<T>(T target, object[] fields)
+        {
+            for (var i = 0; i < fields.Length; i += 2)
+            {
+                Set(target, (string)fields[i], fields[i + 1]);
+            }
+
+            return target;
+        }
+
         private static FieldInfo Field(Type type, string name) => type.GetField(name, Members) ?? Field(type.BaseType, name);
 
         private static object Convert(object value, Type type)

@@ -53,7 +53,12 @@ namespace UnityEngine
         /// <summary>
         /// Adds a missing required component first; on an active object the new one wakes at once.
         /// </summary>
-        public Component AddComponent(Type type)
+        public Component AddComponent(Type type) => AddComponent(type, Array.Empty<object>());
+
+        /// <summary>
+        /// The serialized fields, name and value pairs, are set before the component wakes.
+        /// </summary>
+        internal Component AddComponent(Type type, object[] fields)
         {
             foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
@@ -64,6 +69,7 @@ namespace UnityEngine
             }
 
             var component = Attach(type);
+            Engine.Fill(component, fields);
             if (activeInHierarchy)
             {
                 Engine.Enable(component);
