@@ -101,7 +101,8 @@ public class GameTests : SceneTest
         Assert.Equal(6, Points(points));
         Frames(1.1f);
         Assert.Equal(7, Points(points));
-        Assert.InRange(vignette.intensity.value, 0.01f, 0.4f);
+        // Eased a 0.02 share of the gap a frame toward 0.4, then 0.3: not there yet.
+        Assert.InRange(vignette.intensity.value, 0.25f, 0.27f);
         Assert.Equal(vignette.intensity.value, aberration.intensity.value);
         points.AddTormentDamage(20);
         Assert.Equal(0, Points(points));
@@ -130,10 +131,10 @@ public class GameTests : SceneTest
     {
         var zone = Obj("zone");
         var audio = Add<AudioSource>(zone);
-        Add<TormentZone>(zone, "_audioSource", audio, "_audioVolumeByDistance", Curve(0, 1, 1, 0), "_damagePerFrequencyByDistance", Curve(0, 3),
+        Add<TormentZone>(zone, "_audioSource", audio, "_audioVolumeByDistance", Curve(0, 1, 1, 0), "_damagePerFrequencyByDistance", Curve(0, 4, 1, 0),
             "_circleCollider2D", Add<CircleCollider2D>(zone, "radius", 4f));
         zone.SetActive(true);
-        player.transform.position = new Vector3(2, 0, 0);
+        player.transform.position = new Vector3(1, 0, 0);
         var collider = player.AddComponent<BoxCollider2D>();
         zone.SendMessage("OnTriggerEnter2D", collider);
         return (audio, collider);
@@ -145,13 +146,14 @@ public class GameTests : SceneTest
         var (points, player) = TormentedPlayer("_regenerationRate", 100f);
         var (audio, collider) = Zone(player);
         Frames(1.1f);
-        Assert.Equal(0.5f, audio.volume, 4);
-        Assert.Equal(7, Points(points));
+        // Distance 1 of radius 4: both curves read at 0.25, flat tangents give 0.84375 of the drop.
+        Assert.Equal(0.84375f, audio.volume, 4);
+        Assert.Equal(10 - 3.375f, Points(points), 4);
         Frames(1);
-        Assert.Equal(4, Points(points));
+        Assert.Equal(10 - 6.75f, Points(points), 4);
         audio.GetComponent<TormentZone>().gameObject.SendMessage("OnTriggerExit2D", collider);
         Frames(2);
-        Assert.Equal((0f, 4f), (audio.volume, Points(points)));
+        Assert.Equal((0f, 3.25f), (audio.volume, Points(points)));
     }
 
     [Fact]
@@ -236,8 +238,8 @@ public class GameTests : SceneTest
         Frames(0.02f);
         toggles[1].isOn = true;
         Assert.Equal((false, false, true), (toggles[0].isOn, first.activeSelf, second.activeSelf));
-        toggles[1].isOn = false;
-        Assert.False(second.activeSelf);
+        toggles[0].isOn = true;
+        Assert.Equal((true, false), (first.activeSelf, second.activeSelf));
     }
 
     [Fact]
@@ -255,6 +257,11 @@ public class GameTests : SceneTest
         Assert.True(target.activeSelf);
         trigger.SendMessage("OnTriggerExit2D", player.GetComponent<BoxCollider2D>());
         Assert.False(target.activeSelf);
+        Engine.Set(zone, "_hasTagOnly", false);
+        Engine.Set(zone, "_onExit", "DoNothing");
+        trigger.SendMessage("OnTriggerEnter2D", Add<BoxCollider2D>(Obj()));
+        trigger.SendMessage("OnTriggerExit2D", player.GetComponent<BoxCollider2D>());
+        Assert.True(target.activeSelf);
         Engine.Set(zone, "_onExit", "Destroy");
         trigger.SendMessage("OnTriggerExit2D", player.GetComponent<BoxCollider2D>());
         Assert.True(target == null);
@@ -315,6 +322,8 @@ public class GameTests : SceneTest
     [Fact]
     public void QuitListener()
     {
+        Engine.Quit();
+        Engine.Start();
         Assert.False(StaticQuitListener.IsQuitting);
         Engine.Quit();
         Assert.True(StaticQuitListener.IsQuitting);

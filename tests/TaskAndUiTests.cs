@@ -56,9 +56,9 @@ public class TaskAndUiTests : SceneTest
         var rootLight = Add<Light2D>(root);
         var childLight = Add<Light2D>(child);
         root.SetActive(true);
-        var inChildren = new GetComponentInChildren<Light2D> { OutComponent = rootLight };
-        Assert.Equal(Status.Success, inChildren.Execute(child.transform));
-        Assert.Same(childLight, inChildren.OutComponent.value);
+        var inChildren = new GetComponentInChildren<Light2D> { OutComponent = new BBParameter<Light2D>() };
+        Assert.Equal(Status.Success, inChildren.Execute(root.transform));
+        Assert.Same(rootLight, inChildren.OutComponent.value);
         child.SetActive(false);
         Assert.Equal(Status.Failure, inChildren.Execute(child.transform));
         Assert.Null(inChildren.OutComponent.value);
@@ -97,15 +97,18 @@ public class TaskAndUiTests : SceneTest
         var toggler = Obj();
         var button = Add<Button>(toggler);
         Add<EnableOrDisableOnClick>(toggler, "_actionToPerform", "Toggle", "_targetTransforms", new[] { on.transform, off.transform });
-        var disabler = Obj();
-        Add<EnableOrDisableOnClick>(disabler, "_actionToPerform", "Disable", "_targetTransforms", new[] { off.transform });
-        disabler.AddComponent<Button>();
+        var other = Obj();
+        var otherButton = Add<Button>(other);
+        var switcher = Add<EnableOrDisableOnClick>(other, "_actionToPerform", "Disable", "_targetTransforms", new[] { on.transform, off.transform });
         toggler.SetActive(true);
-        disabler.SetActive(true);
+        other.SetActive(true);
         button.onClick.Invoke();
         Assert.Equal((false, true), (on.activeSelf, off.activeSelf));
-        disabler.GetComponent<Button>().onClick.Invoke();
-        Assert.False(off.activeSelf);
+        otherButton.onClick.Invoke();
+        Assert.Equal((false, false), (on.activeSelf, off.activeSelf));
+        Engine.Set(switcher, "_actionToPerform", "Enable");
+        otherButton.onClick.Invoke();
+        Assert.Equal((true, true), (on.activeSelf, off.activeSelf));
     }
 
     private static (GameObject owner, InputAction action) OnInput(string action, Transform target, UnityEvent performed)
@@ -125,13 +128,16 @@ public class TaskAndUiTests : SceneTest
         var (owner, action) = OnInput("Enable", target.transform, performed);
         action.Perform();
         Assert.Equal((true, 1), (target.activeSelf, count));
-        owner.SetActive(false);
-        target.SetActive(false);
-        action.Perform();
-        Assert.Equal((false, 1), (target.activeSelf, count));
-        (_, action) = OnInput("DoNothing", target.transform, performed);
+        Engine.Set(owner.GetComponent<DisableOrEnableOnInput>(), "_actionToPerform", "Disable");
         action.Perform();
         Assert.Equal((false, 2), (target.activeSelf, count));
+        owner.SetActive(false);
+        target.SetActive(true);
+        action.Perform();
+        Assert.Equal((true, 2), (target.activeSelf, count));
+        (_, action) = OnInput("DoNothing", target.transform, performed);
+        action.Perform();
+        Assert.Equal((true, 3), (target.activeSelf, count));
     }
 
     [Fact]

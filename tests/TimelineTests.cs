@@ -50,10 +50,10 @@ public class TimelineTests : SceneTest
     public void MoveTrack()
     {
         _target.position = new Vector3(1, 0, 0);
-        Clip<TweenMoveAsset>(Track<TweenMoveTrack>(), 0, 1, new TweenMoveBehaviour { TargetValue = new Vector3(3, 0, 0) });
+        Clip<TweenMoveAsset>(Track<TweenMoveTrack>(), 0, 1, new TweenMoveBehaviour { TargetValue = new Vector3(3, 0, 0), Easing = Ease.InQuad });
         _director.Play();
         At(0.5);
-        Near(new Vector3(1 + 2 * 0.96875f, 0, 0), _target.position);
+        Near(new Vector3(1.5f, 0, 0), _target.position);
         At(1);
         Near(new Vector3(3, 0, 0), _target.position);
         _director.Stop();
@@ -119,7 +119,7 @@ public class TimelineTests : SceneTest
         Assert.Equal(Ease.OutExpo, new TweenBehaviour().Easing);
         var track = Track<TweenScaleTrack>();
         var builtIn = Clip<TweenScaleAsset>(track, 0, 1, new TweenScaleBehaviour { TargetScale = new Vector3(2, 2, 2) });
-        var curve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 0.8f), new Keyframe(1, 1));
+        var curve = Curve(0, 0, 0.5f, 0.8f, 1, 1);
         var custom = Clip<TweenScaleAsset>(track, 1, 1, new TweenScaleBehaviour { TargetScale = new Vector3(3, 3, 3), Easing = Ease.INTERNAL_Custom, CustomEasing = curve });
         _director.Play();
         At(0.5);

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -24,6 +25,7 @@ namespace UnityEngine
         /// Drops the last run's objects, time and waits, then calls the
         /// [RuntimeInitializeOnLoadMethod] methods of the scripts the caller is built with.
         /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Start()
         {
             foreach (var gameObject in Objects)

@@ -65,19 +65,55 @@ namespace UnityEngine
             return copy;
         }
 
-        private static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
+        /// <summary>
+        /// Copies the serialized fields, public or [SerializeField], of a component or of a
+        /// serializable value.
+        /// </summary>
+        private static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
-            for (var type = from.GetType(); type != typeof(Component); type = type.BaseType)
+            for (var type = from.GetType(); type != typeof(Component) && type != typeof(object); type = type.BaseType)
             {
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (field.IsPublic || field.IsDefined(typeof(SerializeField)))
                     {
-                        var value = field.GetValue(from);
-                        field.SetValue(to, value is Object o && map.TryGetValue(o, out var copy) ? copy : value);
+                        field.SetValue(to, Copy(field.GetValue(from), map));
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Objects inside the copied hierarchy map to their copies; arrays and [Serializable]
+        /// classes are copied in depth, as Unity serializes them, so no runtime listener is shared.
+        /// </summary>
+        private static object Copy(object value, Dictionary<Object, Object> map)
+        {
+            if (value is Object o)
+            {
+                return map.TryGetValue(o, out var copy) ? copy : o;
+            }
+
+            if (value is Array array)
+            {
+                var copies = (Array)array.Clone();
+                for (var i = 0; i < array.Length; i++)
+                {
+                    copies.SetValue(Copy(array.GetValue(i), map), i);
+                }
+
+                return copies;
+            }
+
+            var type = value?.GetType();
+            if (type == null || type.IsValueType || type == typeof(string) || !type.IsDefined(typeof(SerializableAttribute), false))
+            {
+                return value;
+            }
+
+            var result = Activator.CreateInstance(type, true);
+            CopyFields(value, result, map);
+            return result;
         }
 
         public static void Destroy(Object obj)

@@ -46,6 +46,7 @@ namespace UnityEngine.SceneManagement
         {
             _active = default;
             _pending = null;
+            _operation = null;
             sceneLoaded = null;
         }
 

@@ -25,8 +25,7 @@ namespace UnityEngine.Timeline
 
         public IEnumerable<TimelineClip> GetClips() => _clips;
 
-        public virtual Playables.Playable CreateTrackMixer(Playables.PlayableGraph graph, GameObject go, int inputCount) =>
-            Playables.ScriptPlayable<Playables.PlayableBehaviour>.Create(graph, inputCount);
+        public abstract Playables.Playable CreateTrackMixer(Playables.PlayableGraph graph, GameObject go, int inputCount);
 
         /// <summary>
         /// A clip holding a new asset of type T.

@@ -55,7 +55,6 @@ namespace UnityEngine.UI
         /// </summary>
         public ToggleGroup group
         {
-            get => _group;
             set
             {
                 _group = value;
