@@ -34,9 +34,10 @@ namespace UnityEngine
         {
             for (var t = transform; t != null; t = t.parent)
             {
-                if (t.gameObject.activeInHierarchy && t.gameObject.Components.OfType<T>().Any())
+                var component = t.gameObject.activeInHierarchy ? t.gameObject.Components.OfType<T>().FirstOrDefault() : default;
+                if (component != null)
                 {
-                    return t.GetComponent<T>();
+                    return component;
                 }
             }
 

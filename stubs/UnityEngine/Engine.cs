@@ -110,6 +110,14 @@ namespace UnityEngine
         public static void Quit()
         {
             Application.RaiseQuitting();
+            DestroyAll();
+        }
+
+        /// <summary>
+        /// Disables and destroys every object of the running scene.
+        /// </summary>
+        internal static void DestroyAll()
+        {
             foreach (var gameObject in Objects.Where(g => g.transform.parent == null).ToArray())
             {
                 Destroy(gameObject);

@@ -2,7 +2,6 @@
 // of the next frame: the open scene's objects are destroyed, the build index becomes active, and
 // sceneLoaded lets the host build the new scene's objects, as the scene file would.
 using System;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -58,11 +57,7 @@ namespace UnityEngine.SceneManagement
             }
 
             _pending = null;
-            foreach (var gameObject in Engine.Objects.Where(g => g.transform.parent == null).ToArray())
-            {
-                Object.Destroy(gameObject);
-            }
-
+            Engine.DestroyAll();
             _active = new Scene { buildIndex = index };
             sceneLoaded?.Invoke(_active, LoadSceneMode.Single);
             var operation = _operation;
