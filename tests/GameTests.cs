@@ -145,6 +145,9 @@ public class GameTests : SceneTest
     {
         var (points, player) = TormentedPlayer("_regenerationRate", 100f);
         var (audio, collider) = Zone(player);
+        // A second collider of the player enters before either leaves: still one damage a second.
+        var second = player.AddComponent<CircleCollider2D>();
+        audio.gameObject.SendMessage("OnTriggerEnter2D", second);
         Frames(1.1f);
         // Distance 1 of radius 4: both curves read at 0.25, flat tangents give 0.84375 of the drop.
         Assert.Equal(0.84375f, audio.volume, 4);
@@ -152,6 +155,7 @@ public class GameTests : SceneTest
         Frames(1);
         Assert.Equal(10 - 6.75f, Points(points), 4);
         audio.GetComponent<TormentZone>().gameObject.SendMessage("OnTriggerExit2D", collider);
+        audio.gameObject.SendMessage("OnTriggerExit2D", second);
         Frames(2);
         Assert.Equal((0f, 3.25f), (audio.volume, Points(points)));
     }

@@ -112,6 +112,7 @@ namespace GARTADOR
                 dialogue.StartDialogue(_ =>
                 {
                     _currentPointsReactive.Value = MaxPoints;
+                    Destroy(dialogue.gameObject);
                 });
             }
             else

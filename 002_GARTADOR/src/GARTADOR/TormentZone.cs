@@ -78,6 +78,8 @@ namespace GARTADOR
             _playerTransform = other.transform;
             // The first damage comes one full interval after entering.
             _timeTillNextDamage = _damageFrequency;
+            // Another of the player's colliders may already have entered: keep one subscription.
+            _disposable?.Dispose();
             _disposable = UniTaskAsyncEnumerable.EveryUpdate().Subscribe(EveryUpdate);
         }
         
