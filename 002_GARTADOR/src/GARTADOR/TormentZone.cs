@@ -56,10 +56,10 @@ namespace GARTADOR
             float damage = _damagePerFrequencyByDistance.Evaluate(NormalizedDistance);
             // Negative curve values count as zero damage.
             damage = damage <= 0 ? 0 : damage;
-            var other = _playerTransform.GetComponent<PlayerTormentPoints>();
-            if (other != null)
+            var tormentPoints = _playerTransform.GetComponent<PlayerTormentPoints>();
+            if (tormentPoints != null)
             {
-                other.AddTormentDamage(damage);
+                tormentPoints.AddTormentDamage(damage);
             }
             else
             {

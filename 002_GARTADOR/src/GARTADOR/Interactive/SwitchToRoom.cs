@@ -89,13 +89,13 @@ namespace GARTADOR.Interactive
                     // Turning on the nearest ToggleGameObject above the door shows that room.
                     doorTransform.GetComponentInParent<ToggleGameObject>().IsOn = true;
                 
-                    var playerTransform = GameObject.FindGameObjectWithTag(_playerTag);
-                    if (playerTransform != null)
+                    var player = GameObject.FindGameObjectWithTag(_playerTag);
+                    if (player != null)
                     {
                         // The root is moved so the whole player hierarchy follows, not just the
                         // tagged child.
-                        playerTransform = playerTransform.transform.root.gameObject;
-                        playerTransform.transform.position = doorTransform.position;
+                        player = player.transform.root.gameObject;
+                        player.transform.position = doorTransform.position;
                     }
                 }
 
