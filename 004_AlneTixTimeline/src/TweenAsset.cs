@@ -22,9 +22,7 @@ namespace AlneTix.Timeline
         {
             // Feeds the Template in as the behaviour, so its serialized settings reach each
             // playable.
-            var playable = ScriptPlayable<T>.Create(graph, Template);
-
-            return playable;
+            return ScriptPlayable<T>.Create(graph, Template);
         }
     }
 }

@@ -95,9 +95,7 @@ namespace GARTADOR.Interactive
 		/// </summary>
 		private IList<ValueDropdownItem<string>> GetAvailableTags()
 		{
-			var result = new List<ValueDropdownItem<string>>();
-
-			return result;
+			return new List<ValueDropdownItem<string>>();
 		}
 	}
 }
