@@ -108,9 +108,8 @@ namespace UnityEngine.Playables
     /// The host's Timeline player. Play builds the graph as Timeline does: each track's mixer first,
     /// then each clip's playable as the mixer's input in clip order. Each evaluation gives every
     /// clip its local time and weight (1 alone, a linear cross-fade where two overlap, 0 outside
-    /// its start to its end, the end excluded)
-    /// and calls the mixer's ProcessFrame with the bound object. While playing, each frame moves
-    /// time on, holding at the end.
+    /// its start to its end, the end excluded) and calls the mixer's ProcessFrame with the bound
+    /// object. While playing, each frame moves time on, holding at the end.
     /// </summary>
     public class PlayableDirector : MonoBehaviour
     {
